@@ -480,8 +480,7 @@ public class Ship : MonoBehaviour
 		{
 			//Water Bubbles BG
 			Vector3 xform = waterbubblesBG.transform.position;
-			// Adds the ship's y every second, so the offset accumulates rather than tracking.
-			xform.y = xform.y + transform.position.y;
+			xform.y = transform.position.y;
 			waterbubblesBG.transform.position = xform;
 
 			yield return new WaitForSeconds(1);

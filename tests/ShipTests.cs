@@ -33,7 +33,11 @@ public class ShipTests : LevelTest
     {
         Transform cam = Camera.main.transform;
         ship.transform.position = new Vector3(3, -8);
-        Engine.Run(3);
+        for (int second = 0; second < 3; second++)
+        {
+            Engine.Run(1);
+            Assert.Equal(-8, ship.waterbubblesBG.position.y);
+        }
         Assert.Equal(3, cam.position.x, 2);
         Assert.Equal(-8, cam.position.y, 2);
         ship.transform.position = new Vector3(20, 5);
