@@ -212,7 +212,7 @@ namespace UnityEngine
         /// </summary>
         public static void InitState(int seed) => random = new System.Random(seed);
 
-        public static int Range(int min, int max) => min < max ? random.Next(min, max) : min;
+        public static int Range(int min, int max) => random.Next(min, max);
 
         public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
 
