@@ -125,6 +125,7 @@ public class WaveEmitter : MonoBehaviour {
                 colliderTimer -= Time.deltaTime;
                 yield return null;
             }
+            mySprite.color = purple;
             countDown = false;
             ActivateCollider(false);
         }

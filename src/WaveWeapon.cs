@@ -89,6 +89,8 @@ public class WaveWeapon : MonoBehaviour {
 
         float angle = Vector3.Angle(otherRelativePos, transform.right);
 
+        if(angle >= angleRange[0] && angle <= angleRange[1])
+        {
             if(gameObject.tag == "pusher")
             {
                 // Push points away from the centre and suck points toward it. Size grows with
@@ -100,5 +102,6 @@ public class WaveWeapon : MonoBehaviour {
 
                 c.SendMessage("Suck", -otherRelativePos * strength * 0.01f);
             }
+        }
     }
 }

@@ -10,6 +10,8 @@ public class WeaponTests : LevelTest
     {
         GameObject pulse = Mount(0, 0);
         BubbleCode bubble = Spawn(Find<BubbleSpawner>().Bubbles, 0, -1.5f).GetComponent<BubbleCode>();
+        Vector3 side = pulse.transform.position + pulse.transform.right * 2;
+        BubbleCode aside = Spawn(Find<BubbleSpawner>().Bubbles, side.x, side.y).GetComponent<BubbleCode>();
         ship.rigi.velocity = new Vector2(1, -1);
         Engine.Step();
         Press(KeyCode.Space);
@@ -26,6 +28,7 @@ public class WeaponTests : LevelTest
         Assert.Equal(new Vector2(0.2f, 0).ToString(), wave.GetComponent<Rigidbody2D>().velocity.ToString());
         Engine.Run(1);
         Assert.True(bubble.rigi.velocity.y > 0);
+        Assert.Equal(Vector2.zero, aside.rigi.velocity);
         Engine.Run(0.6f);
         Assert.Empty(Object.FindObjectsOfType<WaveWeapon>());
     }
@@ -60,6 +63,9 @@ public class WeaponTests : LevelTest
         Assert.Equal(1, particles.shape.length);
         Engine.Run(1);
         Assert.False(sucker.GetComponent<Collider2D>().enabled);
+        Assert.Equal(purple, mouth.color);
+        Press(KeyCode.Space);
+        Engine.Run(2.1f);
         Assert.Equal(purple, mouth.color);
     }
 
