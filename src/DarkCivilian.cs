@@ -16,8 +16,8 @@ public class DarkCivilian : MonoBehaviour {
     void Start()
     {
         moving = true;
-        float yeah = Random.Range(0.5f, 1.5f);
-        transform.localScale = new Vector3(yeah, yeah, yeah);
+        float size = Random.Range(0.5f, 1.5f);
+        transform.localScale = new Vector3(size, size, size);
 
         // Fish spawned right of x=0 start swimming left, and the rest start swimming right.
         if (this.transform.position.x > 0)
@@ -33,12 +33,12 @@ public class DarkCivilian : MonoBehaviour {
     IEnumerator MoveLeft()
     {
         // Only x is set, to ±1, to set facing. y and z keep the random size from Start.
-        Vector3 ss = transform.localScale;
+        Vector3 scale = transform.localScale;
         while (moving)
         {
             speed = Random.Range(0.05f, 0.35f);
-            ss.x = 1;
-            transform.localScale = ss;
+            scale.x = 1;
+            transform.localScale = scale;
             // Turns at x=-9 and x=9. Velocity is reassigned every frame, so it replaces any
             // impulse while swimming.
             while (transform.position.x > -9)
@@ -47,8 +47,8 @@ public class DarkCivilian : MonoBehaviour {
                 yield return null;
             }
             speed = Random.Range(0.05f, 0.5f);
-            ss.x = -1;
-            transform.localScale = ss;
+            scale.x = -1;
+            transform.localScale = scale;
             while (transform.position.x < 9)
             {
                 rigi.velocity = new Vector3(1 * speed, 0, 0);
@@ -59,12 +59,12 @@ public class DarkCivilian : MonoBehaviour {
 
     IEnumerator MoveRight()
     {
-        Vector3 ss = transform.localScale;
+        Vector3 scale = transform.localScale;
         while (moving)
         {
             speed = Random.Range(0.05f, 0.5f);
-            ss.x = -1;
-            transform.localScale = ss;
+            scale.x = -1;
+            transform.localScale = scale;
             // This path moves by Translate scaled by deltaTime and turns at ±10.
             while (transform.position.x < 10)
             {
@@ -72,8 +72,8 @@ public class DarkCivilian : MonoBehaviour {
                 yield return null;
             }
             speed = Random.Range(0.05f, 0.35f);
-            ss.x = 1;
-            transform.localScale = ss;
+            scale.x = 1;
+            transform.localScale = scale;
             while (transform.position.x > -10)
             {
                 transform.Translate(new Vector3(-1 * Time.deltaTime * speed, 0, 0));
