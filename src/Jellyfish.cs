@@ -18,8 +18,6 @@ public class Jellyfish : MonoBehaviour {
     /// to 20 after each down pick.
     /// </summary>
     float downRandom = 20;
-    Vector3 tempPos;
-    Quaternion tempRot;
     bool wasAttacked;
 
     // Use this for initialization
@@ -56,7 +54,7 @@ public class Jellyfish : MonoBehaviour {
         // after a clamp.
         toPos = (transform.localPosition + (Vector3.down * Random.Range(10, downRandom)));
 
-        bool isItTrue = FixExtents();
+        FixExtents();
         downRandom = 20;
 
         // The travel angle is measured from fromPos, where the last goal was reached. Down and up
@@ -70,8 +68,7 @@ public class Jellyfish : MonoBehaviour {
     {
         // Left and right each add -30..29, so the x offset spans -59 to 59. Up adds 15 to 29.
         toPos = transform.localPosition + (Vector3.up * Random.Range(15, 30)) + (Vector3.left * Random.Range(-30, 30)) + (Vector3.right * Random.Range(-30, 30));
-        bool isItTrue = FixExtents();
-        if (isItTrue)
+        if (FixExtents())
         {
             downRandom = 80;
         }
@@ -82,10 +79,8 @@ public class Jellyfish : MonoBehaviour {
 
     private void MoveHome()
     {
-        tempPos = Vector3.Lerp(transform.localPosition, toPos, 0.5f);
-        transform.localPosition = tempPos;
-        tempRot = Quaternion.Slerp(transform.localRotation, newRotation, 0.03f);
-        transform.localRotation = tempRot;
+        transform.localPosition = Vector3.Lerp(transform.localPosition, toPos, 0.5f);
+        transform.localRotation = Quaternion.Slerp(transform.localRotation, newRotation, 0.03f);
         if(CheckGoal())
         {
             moveDown = false;
@@ -99,10 +94,8 @@ public class Jellyfish : MonoBehaviour {
     {
         // Moves 0.6% of the remaining distance per frame, so it slows near the goal and speed
         // depends on frame rate.
-        tempPos = Vector3.Lerp(transform.localPosition, toPos, 0.006f);
-        transform.localPosition = tempPos;
-        tempRot = Quaternion.Slerp(transform.localRotation, newRotation, 0.03f);
-        transform.localRotation = tempRot;
+        transform.localPosition = Vector3.Lerp(transform.localPosition, toPos, 0.006f);
+        transform.localRotation = Quaternion.Slerp(transform.localRotation, newRotation, 0.03f);
         if (CheckGoal())
         {
             moveDown = false;
@@ -115,10 +108,8 @@ public class Jellyfish : MonoBehaviour {
     private void MoveDiagnol()
     {
         // Moves 1% of the remaining distance per frame, a bit faster than the downward drift.
-        tempPos = Vector3.Lerp(transform.localPosition, toPos, 0.01f);
-        transform.localPosition = tempPos;
-        tempRot = Quaternion.Slerp(transform.localRotation, newRotation, 0.03f);
-        transform.localRotation = tempRot;
+        transform.localPosition = Vector3.Lerp(transform.localPosition, toPos, 0.01f);
+        transform.localRotation = Quaternion.Slerp(transform.localRotation, newRotation, 0.03f);
         if (CheckGoal())
         {
             moveDiagnol = false;
@@ -134,29 +125,29 @@ public class Jellyfish : MonoBehaviour {
         {
             return false;
         }
-        bool boolToReturn = false;
+        bool clamped = false;
         if (toPos.x > extents[0])
         {
             toPos.x = extents[0];
-            boolToReturn = true;
+            clamped = true;
         }
         if (toPos.x < extents[1])
         {
             toPos.x = extents[1];
-            boolToReturn = true;
+            clamped = true;
         }
         if(toPos.y > extents[2])
         {
             toPos.y = extents[2];
-            boolToReturn = true;
+            clamped = true;
         }
         if(toPos.y < extents[3])
         {
             toPos.y = extents[3];
-            boolToReturn = true;
+            clamped = true;
         }
 
-        return boolToReturn;
+        return clamped;
     }
 
     private bool CheckGoal()
