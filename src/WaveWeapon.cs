@@ -83,9 +83,7 @@ public class WaveWeapon : MonoBehaviour {
 
     void OnTriggerEnter2D(Collider2D c)
     {
-        Vector3 direc = (transform.position);
-        Vector3 otherObject = c.transform.position;
-        Vector2 otherRelativePos = otherObject - direc;
+        Vector2 otherRelativePos = c.transform.position - transform.position;
 
         float angle = Vector3.Angle(otherRelativePos, transform.right);
 
