@@ -28,7 +28,7 @@ public class BubbleSpawner : MonoBehaviour {
             for (int i = 0; i < bubbleAmount; i++)
             {
                 Vector3 randomPos = new Vector3(Random.Range(-xSize, xSize), Random.Range(-ySize, ySize));
-                GameObject newBubble = Instantiate(Bubbles, transform.position + randomPos, Quaternion.identity) as GameObject;
+                GameObject newBubble = Instantiate(Bubbles, transform.position + randomPos, Quaternion.identity);
                 // Bubble scale is 1 to 6. BubbleCode derives its worth from this x scale in its
                 // own Start.
                 float sizeRand = Random.Range(1f, 6f);
@@ -44,7 +44,7 @@ public class BubbleSpawner : MonoBehaviour {
             for (int i = 0; i < fishAmount; i++)
             {
                 Vector3 randomPos = new Vector3(Random.Range(-xSize, xSize), Random.Range(-ySize, ySize));
-                GameObject newFish = Instantiate(fishTank, transform.position + randomPos, Quaternion.identity) as GameObject;
+                Instantiate(fishTank, transform.position + randomPos, Quaternion.identity);
             }
         }
     }

@@ -14,7 +14,7 @@ public class Weapon_Cannon : MonoBehaviour
 
 	public void Fire()
 	{
-		Rigidbody2D bulletClone = Instantiate(bullet, transform.position, transform.rotation) as Rigidbody2D;
+		Rigidbody2D bulletClone = Instantiate(bullet, transform.position, transform.rotation);
 		// Pushes the bullet along the cannon's local up axis. The bullet is removed after 7
 		// seconds.
 		bulletClone.AddRelativeForce(new Vector2(0, 100));
