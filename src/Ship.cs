@@ -479,9 +479,9 @@ public class Ship : MonoBehaviour
 		while (!gameOver)
 		{
 			//Water Bubbles BG
-			Vector3 xform = waterbubblesBG.transform.position;
-			xform.y = transform.position.y;
-			waterbubblesBG.transform.position = xform;
+			Vector3 pos = waterbubblesBG.transform.position;
+			pos.y = transform.position.y;
+			waterbubblesBG.transform.position = pos;
 
 			yield return new WaitForSeconds(1);
 		}
